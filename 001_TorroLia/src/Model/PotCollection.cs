@@ -1,0 +1,10 @@
+#region Using Directives
+
+#endregion
+
+namespace TorroLia.Model
+{
+    internal class PotCollection : SimpleList<Pot>
+    {
+    }
+}
