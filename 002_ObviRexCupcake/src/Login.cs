@@ -5,9 +5,6 @@ using Microsoft.Win32;
 using Microsoft.WindowsMobile.Forms;
 using Microsoft.WindowsCE.Forms;
 
-using ObviRex.Cupcake.Properties.Protocols;
-using ObviRex.Cupcake.Properties.StringTable;
-using ObviRex.Cupcake.Properties.Forms;
 
 namespace ObviRex.Cupcake {
 	/// <summary>

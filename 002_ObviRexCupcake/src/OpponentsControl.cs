@@ -648,7 +648,7 @@ namespace ObviRex.Cupcake
 			if (width == 0) width = 1;
 			
 			if (_composedImage != null) _composedImage.Dispose();
-			_composedImage = new Bitmap(width, Height, System.Drawing.Imaging.PixelFormat.Format16bppRgb565);
+			_composedImage = new Bitmap(width, Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
 			using (Graphics g = Graphics.FromImage(_composedImage))
 			{
 				int x = 0;
@@ -842,7 +842,7 @@ namespace ObviRex.Cupcake
 					 // is made on every animated tick.
 					 if (_displayImage != null) _displayImage.Dispose();
 							   
-					_displayImage = new Bitmap(Width, Height, System.Drawing.Imaging.PixelFormat.Format16bppRgb565);
+					_displayImage = new Bitmap(Width, Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
 					
 					using (Graphics g = Graphics.FromImage(_displayImage))
 					{

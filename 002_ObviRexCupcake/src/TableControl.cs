@@ -658,7 +658,7 @@ namespace ObviRex.Cupcake
                 {
                     m_BackgroundImage.Dispose();
                 }
-                m_BackgroundImage = new Bitmap(this.Width, this.Height, PixelFormat.Format16bppRgb565);
+                m_BackgroundImage = new Bitmap(this.Width, this.Height, PixelFormat.Format24bppRgb);
 
                 using (Graphics g2 = Graphics.FromImage(m_BackgroundImage))
                 {
@@ -842,7 +842,7 @@ namespace ObviRex.Cupcake
 			{
 				_dirty = false;
 
-                using (Image img = new Bitmap(this.Width, this.Height, PixelFormat.Format16bppRgb565))
+                using (Image img = new Bitmap(this.Width, this.Height, PixelFormat.Format24bppRgb))
                 {
                     using (Graphics g = Graphics.FromImage(img))
                     {

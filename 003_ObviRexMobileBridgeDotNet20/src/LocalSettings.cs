@@ -3,7 +3,7 @@ namespace ObviRex.MobileBridge.DotNet20 {
 	using System.IO;
 
 	public class LocalSettings {
-		[System.Runtime.InteropServices.DllImport("coredll.dll")]
+		[System.Runtime.InteropServices.DllImport("coredll.dll", CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
 		static extern bool SHGetSpecialFolderPath(int hwndOwner,
 			string lpszPath,int nFolder, bool fCreate);
 

@@ -231,10 +231,11 @@ namespace ObviRex.MobileBridge.DotNet20 {
 				m_eventIds.Clear();
 				m_revisions.Clear();
 				// The loop ends on the next check; Abort below frees a thread stuck in a long
-				// poll.
+				// poll, and Set one waiting for a first interest.
 				m_keepRunning = false;
 			}
 			m_clientService.Abort();
+			m_threadEvent.Set();
 		}
 
 		/// <summary>

@@ -76,8 +76,8 @@ namespace ObviRex.Cupcake.Views.TopDown
 		{
 			if (m_BackBuffer != null)
 			{
-				if (m_BackBuffer.Width != Width ||
-					m_BackBuffer.Height != Height)
+				if (m_BackBuffer.Width != RenderWidth ||
+					m_BackBuffer.Height != RenderHeight)
 				{
 					m_BackBuffer.Dispose();
 					m_BackBuffer = null;
@@ -86,9 +86,9 @@ namespace ObviRex.Cupcake.Views.TopDown
 
 			if (m_BackBuffer == null)
 			{
-				// The buffer tracks the control's size, not RenderWidth/RenderHeight, and is
-				// rebuilt above whenever that size changes.
-				m_BackBuffer = new Bitmap(Width, Height, System.Drawing.Imaging.PixelFormat.Format16bppRgb565);
+				// The buffer holds the whole RenderWidth/RenderHeight area, and is rebuilt above
+				// whenever the orientation changes.
+				m_BackBuffer = new Bitmap(RenderWidth, RenderHeight, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
 			}
 
 			Brush fillColor;
