@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -43,57 +42,9 @@ namespace Cupcake.Tests
         public static IDisposable UseServer(string url)
         {
             string path = Path.Combine(Path.GetDirectoryName(Program.Location), "wsurl.txt");
-            string saved = null;
-            for (DateTime end = DateTime.UtcNow.AddMinutes(5); saved == null; Thread.Sleep(100))
-            {
-                Assert.True(DateTime.UtcNow < end, path + " is held by another test run");
-                saved = Hold(path);
-            }
+            string saved = File.ReadAllText(path);
             File.WriteAllText(path, "// test\n" + url + "cs.asmx\n");
-            return new Restore(delegate
-            {
-                File.WriteAllText(path, saved);
-                File.Delete(path + ".lock");
-            });
-        }
-
-        /// <summary>
-        /// Test runs in one tree share the settings file, so one run at a time holds it with a lock
-        /// file naming the process and keeping the file's text, which is put back when that process
-        /// is gone. Answers the text, or null while another run holds it.
-        /// </summary>
-        private static string Hold(string path)
-        {
-            string[] held = null;
-            try
-            {
-                using (StreamWriter writer = new StreamWriter(new FileStream(path + ".lock", FileMode.CreateNew)))
-                {
-                    string text = File.ReadAllText(path);
-                    writer.Write(Process.GetCurrentProcess().Id + "\n" + text);
-                    return text;
-                }
-            }
-            catch (IOException)
-            {
-            }
-            try
-            {
-                held = File.ReadAllText(path + ".lock").Split(new[] { '\n' }, 2);
-                if (held.Length == 2)
-                {
-                    Process.GetProcessById(int.Parse(held[0])).Dispose();
-                }
-            }
-            catch (ArgumentException)
-            {
-                File.WriteAllText(path, held[1]);
-                File.Delete(path + ".lock");
-            }
-            catch (IOException)
-            {
-            }
-            return null;
+            return new Restore(delegate { File.WriteAllText(path, saved); });
         }
 
         public UiDriver When<T>(Action<T> action) where T : Form
