@@ -125,6 +125,7 @@ namespace ObviRex.Cupcake {
 			if (dealer != null) {
 				opponentsControl.SetDealerButton((int)dealer);
 			}
+			opponentsControl.ForceRepaint();
 			tableControl.ForceRepaint();
 		}
 
