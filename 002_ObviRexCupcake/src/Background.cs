@@ -29,9 +29,7 @@ namespace ObviRex.Cupcake
 			{
 				graphics.FillEllipse(railBrush, outer);
 			}
-			// A 32-bit copy of the felt: libgdiplus cannot tile indexed images.
-			using (Bitmap feltImage = new Bitmap(Bitmaps.Get("greenfelt.png")))
-			using (TextureBrush feltBrush = new TextureBrush(feltImage))
+			using (TextureBrush feltBrush = new TextureBrush(Bitmaps.Get("greenfelt.png")))
 			{
 				graphics.FillEllipse(feltBrush, felt);
 			}
