@@ -41,7 +41,7 @@ namespace ObviRex.Cupcake {
 		/// The first line of the settings file beside the program that is not a comment gives the
 		/// server's url; without the file Statics.url stays.
 		/// </summary>
-		internal static void ReadConfigFile() {
+		private static void ReadConfigFile() {
 			string path = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), Statics.MobileBridgeConfigFile);
 			if (!File.Exists(path)) {
 				return;
