@@ -1,8 +1,10 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using ObviRex.Cupcake;
+using ObviRex.Cupcake.Resources;
 using ObviRex.Cupcake.Views.TopDown;
 using Xunit;
 
@@ -86,6 +88,23 @@ namespace Cupcake.Tests
                 Assert.Equal(new[] { "Start Playing", "Change Options", "Exit" }, main.Menu.MenuItems.Cast<MenuItem>().Select(item => item.Text));
                 Assert.Equal(main.ClientRectangle, Assert.Single(main.Controls.OfType<TopDownControl>()).Bounds);
                 Assert.True(UiDriver.Field<bool>(Main.MobileBridge, "m_keepRunning"));
+                UiDriver.Click(main, "changeOptionsMenuItem");
+            }).When<Options>(options => UiDriver.Press(options, Keys.F2)).When<Main>(main =>
+            {
+                // After the dialog closes over it, the table top's own timer draws it again.
+                DateTime end = DateTime.UtcNow.AddSeconds(1);
+                while (DateTime.UtcNow < end)
+                {
+                    Application.DoEvents();
+                }
+                using (Bitmap seen = new Bitmap(1, 1))
+                {
+                    using (Graphics graphics = Graphics.FromImage(seen))
+                    {
+                        graphics.CopyFromScreen(main.PointToScreen(new Point(main.ClientSize.Width / 2, main.ClientSize.Height / 2)), Point.Empty, seen.Size);
+                    }
+                    Assert.Equal(Bitmaps.Get("greenfelt.png").GetPixel(0, 0).ToArgb(), seen.GetPixel(0, 0).ToArgb());
+                }
                 UiDriver.Click(main, "exitMenuItem");
             }));
             Assert.False(UiDriver.Field<bool>(Main.MobileBridge, "m_keepRunning"), "the client is not disposed");

@@ -62,8 +62,8 @@ namespace ObviRex.Cupcake.Views.TopDown
 
 		protected override void OnPaint(System.Windows.Forms.PaintEventArgs e)
 		{
-			// Drawing happens only while m_Dirty is set. Setup sets it, and it is cleared here
-			// before drawing.
+			// Drawing happens while m_Dirty is set. Setup and each animation tick set it, and it
+			// is cleared here before drawing.
 			if (m_Dirty)
 			{
 				m_Dirty = false;
@@ -137,6 +137,7 @@ namespace ObviRex.Cupcake.Views.TopDown
 
 		private void animationTimer_Tick(object sender, EventArgs e)
 		{
+			m_Dirty = true;
 			Invalidate();
 		}
 
