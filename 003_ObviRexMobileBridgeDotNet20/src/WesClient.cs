@@ -197,6 +197,7 @@ namespace ObviRex.MobileBridge.DotNet20 {
 				if (m_eventIds.Count == 1) {
 					m_threadEvent.Set();
 				} else {
+					m_ExceptionOkay = true;
 					m_clientService.Abort();
 				}
 			}
@@ -207,19 +208,15 @@ namespace ObviRex.MobileBridge.DotNet20 {
 		/// </summary>
 		public void ClearAllEventInterests() {
 			lock(m_eventIds) {
-				try {
-					// The flag lets the listener thread ignore the WebException that Abort causes
-					// in its pending call.
-					m_ExceptionOkay = true;
-					// Reset before clearing, so a thread that finds the list empty blocks until a
-					// new interest is added.
-					m_threadEvent.Reset();
-					m_eventIds.Clear();
-					m_revisions.Clear();
-					try {m_clientService.Abort();} catch(System.IO.FileNotFoundException){/*ignore, not sure what this is about*/}
-				} finally {
-					m_ExceptionOkay = false;
-				}
+				// The flag lets the listener thread ignore the WebException that Abort causes in
+				// its pending call; the thread clears it when it starts its next call.
+				m_ExceptionOkay = true;
+				// Reset before clearing, so a thread that finds the list empty blocks until a new
+				// interest is added.
+				m_threadEvent.Reset();
+				m_eventIds.Clear();
+				m_revisions.Clear();
+				try {m_clientService.Abort();} catch(System.IO.FileNotFoundException){/*ignore, not sure what this is about*/}
 			}
 		}
 
@@ -233,6 +230,7 @@ namespace ObviRex.MobileBridge.DotNet20 {
 				// The loop ends on the next check; Abort below frees a thread stuck in a long
 				// poll, and Set one waiting for a first interest.
 				m_keepRunning = false;
+				m_ExceptionOkay = true;
 			}
 			m_clientService.Abort();
 			m_threadEvent.Set();
@@ -286,27 +284,23 @@ namespace ObviRex.MobileBridge.DotNet20 {
 
 			int i;
 			lock(m_eventIds) {
-				try {
-					m_ExceptionOkay = true;
-					if (m_eventIds.Contains(eventId)) {
-						for(i = 0; i < m_eventIds.Count; i++) {
-							if (m_eventIds[i].Equals(eventId)) {
-								// Removing the last interest resets the event so the thread waits
-								// instead of polling an empty list.
-								if (m_eventIds.Count == 1) {
-									m_threadEvent.Reset();
-								}
-								m_eventIds.RemoveAt(i);
-								m_revisions.RemoveAt(i);
-								// Aborting the pending call makes the thread poll again without
-								// the removed id.
-								m_clientService.Abort();
-								break;
+				if (m_eventIds.Contains(eventId)) {
+					for(i = 0; i < m_eventIds.Count; i++) {
+						if (m_eventIds[i].Equals(eventId)) {
+							// Removing the last interest resets the event so the thread waits
+							// instead of polling an empty list.
+							if (m_eventIds.Count == 1) {
+								m_threadEvent.Reset();
 							}
+							m_eventIds.RemoveAt(i);
+							m_revisions.RemoveAt(i);
+							// Aborting the pending call makes the thread poll again without the
+							// removed id.
+							m_ExceptionOkay = true;
+							m_clientService.Abort();
+							break;
 						}
 					}
-				} finally {
-					m_ExceptionOkay = false;
 				}
 			}
 		}
@@ -358,8 +352,15 @@ namespace ObviRex.MobileBridge.DotNet20 {
 			while(m_keepRunning) {
 				if (m_eventIds.Count > 0) {
 					// Snapshots are sent so that the shared lists can change during the long call.
-					string[] eventIds = (string[])m_eventIds.ToArray(typeof(string));
-					string[] revisions = (string[])m_revisions.ToArray(typeof(string));
+					// They are taken under the lock so that they match; an abort flagged before
+					// this point was for an earlier call.
+					string[] eventIds;
+					string[] revisions;
+					lock(m_eventIds) {
+						m_ExceptionOkay = false;
+						eventIds = (string[])m_eventIds.ToArray(typeof(string));
+						revisions = (string[])m_revisions.ToArray(typeof(string));
+					}
 					try {
 						string[] results;
 						if (m_Fetch) {
@@ -372,17 +373,19 @@ namespace ObviRex.MobileBridge.DotNet20 {
 						// Each reply entry is matched by id against the current list; ids removed
 						// during the call are dropped, and a matching id gets its new revision
 						// before the event is raised.
-						for(int i = 0; i < results.Length; i++) {
-							for(int j = 0; j < m_eventIds.Count; j++) {
-								if (m_eventIds[j].Equals(eventIds[i])) {
-									m_revisions[j] = revisions[i];
-									OnWebEvent(this, new WebEventArgs(eventIds[i], results[i]));
+						lock(m_eventIds) {
+							for(int i = 0; i < results.Length; i++) {
+								for(int j = 0; j < m_eventIds.Count; j++) {
+									if (m_eventIds[j].Equals(eventIds[i])) {
+										m_revisions[j] = revisions[i];
+										OnWebEvent(this, new WebEventArgs(eventIds[i], results[i]));
+									}
 								}
 							}
 						}
-					} catch (WebException) {
-						// Exceptions caused by an abort from clearing or removing interests are
-						// not counted as retries.
+					} catch (Exception e) when (e is WebException || e is SoapException || e is InvalidOperationException) {
+						// A failed call, a fault or a malformed reply counts as a retry, unless it
+						// comes from an abort after adding, clearing or removing interests.
 						if (m_ExceptionOkay) {
 							// we're okay
 						} else {
@@ -396,13 +399,15 @@ namespace ObviRex.MobileBridge.DotNet20 {
 									ClearAllEventInterests();
 									m_RetryCount = 0;
 								} catch { /* ignore */}
-								if (m_listenerTimedOut != null) {
-									m_listenerTimedOut(this, EventArgs.Empty);
+								System.EventHandler timedOut = m_listenerTimedOut;
+								if (timedOut != null) {
+									timedOut(this, EventArgs.Empty);
 								}
 							} else {
 								System.Diagnostics.Debug.WriteLine("WARNING: WesClient Listen failed! Retry #" + m_RetryCount);
-								if (m_listenerTimingOut != null) {
-									m_listenerTimingOut(this, EventArgs.Empty);
+								System.EventHandler timingOut = m_listenerTimingOut;
+								if (timingOut != null) {
+									timingOut(this, EventArgs.Empty);
 								}
 								// Waits 5000 ms before the next attempt so a server that is down
 								// is not polled in a tight loop.

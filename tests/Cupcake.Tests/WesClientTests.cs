@@ -61,6 +61,7 @@ namespace Cupcake.Tests
                 server.Post("table7", "200,C_2,4");
                 Thread.Sleep(1000);
                 Assert.Single(received.Events);
+                Assert.False(received.TimingOut, server.Output);
             }
         }
 
@@ -92,6 +93,22 @@ namespace Cupcake.Tests
                 server.Post("t", "two");
                 Assert.True(received.WaitFor("t=two"), server.Output);
                 Assert.Equal(new string[] { "t=one", "t=two" }, received.Events);
+            }
+        }
+
+        [Fact]
+        public void InterestAddedDuringListenIsDeliveredWithoutTimingOut()
+        {
+            using (WesServerProcess server = new WesServerProcess())
+            using (WesClient client = new WesClient(server.Url, Identity, null, Timeout))
+            {
+                Received received = new Received(client);
+                client.AddEventInterest("a");
+                Assert.True(server.WaitForOutput("Listen client ", Timeout), server.Output);
+                client.AddEventInterest("b");
+                server.Post("b", "1");
+                Assert.True(received.WaitFor("b=1"), server.Output);
+                Assert.False(received.TimingOut, server.Output);
             }
         }
 
@@ -151,13 +168,25 @@ namespace Cupcake.Tests
         {
             using (WesServerProcess server = new WesServerProcess())
             using (WesClient client = new WesClient(server.Url, Identity, null, Timeout))
-            using (ManualResetEvent timingOut = new ManualResetEvent(false))
             {
-                client.ListenerTimingOut += delegate { timingOut.Set(); };
+                Received received = new Received(client);
                 client.AddEventInterest("table9");
                 Assert.True(server.WaitForOutput("Listen client ", Timeout), server.Output);
                 server.Dispose();
-                Assert.True(timingOut.WaitOne(DeliveryWait));
+                Assert.True(received.WaitForTimingOut());
+            }
+        }
+
+        [Fact]
+        public void FailedReplyToListenRaisesListenerTimingOut()
+        {
+            Func<string, string> answer = operation => operation == "GetClientId" ? "<GetClientIdResult>1</GetClientIdResult><initialRevision>0</initialRevision>" : null;
+            using (FakeServer server = new FakeServer(answer))
+            using (WesClient client = new WesClient(server.Url, Identity, null, Timeout))
+            {
+                Received received = new Received(client);
+                client.AddEventInterest("table9");
+                Assert.True(received.WaitForTimingOut());
             }
         }
 
@@ -168,22 +197,37 @@ namespace Cupcake.Tests
             {
                 Received received = new Received(client);
                 client.AddEventInterest("a");
+                Assert.True(server.WaitForOutput("Listen client ", Timeout), server.Output);
                 drop(client);
                 client.AddEventInterest("b");
                 server.Post("a", "1");
                 server.Post("b", "2");
                 Assert.True(received.WaitFor("b=2"), server.Output);
                 Assert.Equal(new string[] { "b=2" }, received.Events);
+                Assert.False(received.TimingOut, server.Output);
             }
         }
 
         private sealed class Received
         {
             private readonly List<string> m_Events = new List<string>();
+            private readonly ManualResetEvent m_TimingOut = new ManualResetEvent(false);
 
             public Received(WesClient client)
             {
                 client.WebEvent += OnWebEvent;
+                client.ListenerTimingOut += delegate { m_TimingOut.Set(); };
+            }
+
+            /// <summary>Whether ListenerTimingOut was raised.</summary>
+            public bool TimingOut
+            {
+                get { return m_TimingOut.WaitOne(0); }
+            }
+
+            public bool WaitForTimingOut()
+            {
+                return m_TimingOut.WaitOne(DeliveryWait);
             }
 
             public string[] Events
