@@ -32,10 +32,11 @@ namespace ObviRex.Cupcake
             // The timer is enabled from construction and ticks each second, so tableControl must
             // be assigned before the form is shown.
             table.UpdatePercentage();
-            // At zero the table's timer and round flags are cleared and the dialog closes with
-            // Abort, which callers can tell apart from OK and Cancel.
+            // At zero the countdown stops, the table's timer and round flags are cleared and the
+            // dialog closes with Abort, which callers can tell apart from OK and Cancel.
             if (table.TimerPercentage <= 0)
             {
+                confirmBuyIn.Enabled = false;
                 table.TimerOn = false;
                 table.IsPlayerRoundInProgress = false;
                 this.DialogResult = DialogResult.Abort;
@@ -59,7 +60,7 @@ namespace ObviRex.Cupcake
                 barColor = Color.Yellow;
             else if (TimerPercentage > 9)
                 barColor = Color.OrangeRed;
-            else if (TimerPercentage > 1)
+            else if (TimerPercentage > 0)
                 barColor = Color.Red;
 
             try

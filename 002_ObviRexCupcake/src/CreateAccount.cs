@@ -96,6 +96,7 @@ namespace ObviRex.Cupcake {
 						| System.Windows.Forms.AnchorStyles.Right)));
 			this.password.Location = new System.Drawing.Point(3, 165);
 			this.password.Name = "password";
+			this.password.PasswordChar = '*';
 			this.password.Size = new System.Drawing.Size(170, 22);
 			this.password.TabIndex = 2;
 

@@ -16,7 +16,7 @@ namespace ObviRex.Cupcake
             Statics.EnsureFullScreen(this);
 
             labelEula.Font = Metrics.LabelFont;
-            labelEula.Height = Metrics.GetLabelHeight(labelEula.Text);
+            labelEula.Height = Metrics.GetLabelHeight(Statics.TextEulaHeader);
             acceptMenuItem.Text = Statics.MenuItemAccept;
             declineMenuItem.Text = Statics.MenuItemDecline;
             labelEula.Text = Statics.TextEula;

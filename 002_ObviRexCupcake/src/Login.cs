@@ -28,6 +28,7 @@ namespace ObviRex.Cupcake {
 			if (disposing && (components != null)) {
 				components.Dispose();
 			}
+			Metrics.DeviceClassChanged -= new EventHandler(Metrics_DeviceClassChanged);
 			base.Dispose(disposing);
 		}
 
@@ -72,6 +73,7 @@ namespace ObviRex.Cupcake {
 						| System.Windows.Forms.AnchorStyles.Right)));
 			this.password.Location = new System.Drawing.Point(3, 117);
 			this.password.Name = "password";
+			this.password.PasswordChar = '*';
 			this.password.Size = new System.Drawing.Size(170, 22);
 			this.password.TabIndex = 1;
 			this.password.GotFocus += new System.EventHandler(this.password_GotFocus);
@@ -291,7 +293,7 @@ namespace ObviRex.Cupcake {
 				DialogResult = DialogResult.OK;
 				Close();
 			}
-
+			accountCreation.Dispose();
 		}
 
 		protected override void OnMouseDown(MouseEventArgs e) {

@@ -89,6 +89,8 @@ namespace ObviRex.Cupcake
 				{
 					components.Dispose();
 				}
+				if (_composedImage != null) _composedImage.Dispose();
+				if (_displayImage != null) _displayImage.Dispose();
 			}
 			base.Dispose(disposing);
 		}
@@ -676,7 +678,8 @@ namespace ObviRex.Cupcake
 			{
 				// The turn marker is a 10-pixel square centred under the 80-pixel tile (35 + 5 =
 				// 40).
-				g.FillRectangle(new SolidBrush(Statics.CurrentTurnColor), new Rectangle(x+35, Height - 10, 10, 10));
+				using (SolidBrush turnBrush = new SolidBrush(Statics.CurrentTurnColor))
+					g.FillRectangle(turnBrush, new Rectangle(x+35, Height - 10, 10, 10));
 			}
 		}
 
@@ -884,9 +887,10 @@ namespace ObviRex.Cupcake
 								}
 							}
 
-							g.DrawImage(_composedImage,
+							using (System.Drawing.Imaging.ImageAttributes attributes = new System.Drawing.Imaging.ImageAttributes())
+								g.DrawImage(_composedImage,
 											this.ClientRectangle,
-											actualPos, 0, Width, Height, GraphicsUnit.Pixel, new System.Drawing.Imaging.ImageAttributes());
+											actualPos, 0, Width, Height, GraphicsUnit.Pixel, attributes);
 
 							// the right side is off! draw the border tile
 							if (_composedImage.Width - actualPos < Width)

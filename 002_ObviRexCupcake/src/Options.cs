@@ -179,6 +179,7 @@ namespace ObviRex.Cupcake
         {
             About dlg = new About();
             dlg.ShowDialog();
+            dlg.Dispose();
             LeftButton.IsPushed = false;
         }
 

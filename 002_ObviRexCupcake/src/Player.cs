@@ -133,7 +133,7 @@ namespace ObviRex.Cupcake
 
 			int percentage = 0;
 			int total = (int)(DateTime.UtcNow - _timerStart).TotalMilliseconds;
-			if (total > _timerDuration * 1000.0)
+			if (total >= _timerDuration * 1000.0)
 			{
 				_timerStart = DateTime.MinValue;
 			}

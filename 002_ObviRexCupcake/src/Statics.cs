@@ -654,11 +654,9 @@ namespace ObviRex.Cupcake
         {
             string title = ApplicationTitle;
 
-            // MessageBoxIcon.Hand has the same value as Error and Stop, and Asterisk the same as
-            // Information. So informational messages also get the "Error" title, and only other
-            // icons keep ApplicationTitle.
-            if ((icon.Equals(MessageBoxIcon.Hand)) ||
-                  (icon.Equals(MessageBoxIcon.Asterisk)))
+            // MessageBoxIcon.Hand has the same value as Error and Stop, so those messages get the
+            // "Error" title; every other icon keeps ApplicationTitle.
+            if (icon.Equals(MessageBoxIcon.Hand))
                 title = "Error";
             MessageBox.Show(message, title, 
                   MessageBoxButtons.OK, icon, MessageBoxDefaultButton.Button1);
@@ -750,7 +748,7 @@ namespace ObviRex.Cupcake
         {
             // This is the fallback brush for a label with no suit letter. Every other path swaps
             // in one of the shared static brushes.
-            SolidBrush tmpColor = new SolidBrush(Color.Black);
+            Brush tmpColor = Brushes.Black;
 
             // A value of 1 selects the four-colour brushes. Any other value uses the two-colour
             // brushes.

@@ -330,7 +330,7 @@ namespace ObviRex.Cupcake
 			{
 				int tmp = 0;
 				int total = (int)(DateTime.UtcNow - _timerStart).TotalMilliseconds;
-				if (total > (_timerDuration * 1000.0))
+				if (total >= (_timerDuration * 1000.0))
 				{
 					// timer expired
 					_timerStart = DateTime.MinValue;
@@ -338,8 +338,8 @@ namespace ObviRex.Cupcake
 				}
 				else
 				{
-					// A zero duration never reaches this line, because any elapsed time above 0 ms
-					// takes the expired branch first.
+					// A zero duration never reaches this line, because it takes the expired branch
+					// first.
 					double percentage = 1.0 - ((double)total) / (_timerDuration * 1000.0);
 					tmp = (int)(percentage * 100.0);
 				}
@@ -379,8 +379,8 @@ namespace ObviRex.Cupcake
 		}
 
 		/// <summary>
-		/// A check/fold tap is ignored while a menu or the bet panel is open, matching when the
-		/// button is drawn.
+		/// A check/fold tap is ignored while a menu or the bet panel is open, or the player cannot
+		/// act, matching when the button is drawn.
 		/// </summary>
 		internal bool IsCheckFoldButtonHit(int x, int y)
 		{
@@ -388,6 +388,9 @@ namespace ObviRex.Cupcake
 				return false;
 
 			if (BetterVisible)
+				return false;
+
+			if (!IsGameInProgress || IsSittingOut || IsWaiting || !IsPlayerBuyIn || !IsPlayerRoundInProgress || !_userHand.hasHoleCards())
 				return false;
 
 			return m_CheckFold.IsHit(new Point(x, y));
@@ -418,8 +421,8 @@ namespace ObviRex.Cupcake
 			}
 			else if (Better != null)
 			{
-				// The bet panel's result replaces the dirty flag and can clear a pending repaint.
-				_dirty = Better.MouseDown(e.X, e.Y);
+				// A bet panel that must be redrawn marks the view dirty; a pending repaint stays.
+				_dirty |= Better.MouseDown(e.X, e.Y);
 			}
 
 			if(_menu != null)
@@ -525,7 +528,7 @@ namespace ObviRex.Cupcake
 		}
 
 		/// <summary>
-		/// Setting true when a panel already exists falls into the else branch and drops the panel.
+		/// Setting true when a panel already exists keeps that panel and its choice.
 		/// </summary>
 		public bool BetterVisible
 		{
@@ -542,7 +545,7 @@ namespace ObviRex.Cupcake
 					_better.BetCanceled += new EventHandler(better_BetCanceled);
 					_dirty = true;
 				}
-				else
+				else if (!value)
 				{
 					_better = null;
 					_dirty = true;

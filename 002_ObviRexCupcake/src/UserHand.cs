@@ -392,7 +392,8 @@ namespace ObviRex.Cupcake
             {
                 // The turn marker is a 10 px square, centred horizontally and aligned to the
                 // target's bottom edge.
-                graphics.FillRectangle(new SolidBrush(Statics.CurrentTurnColor), new Rectangle((_target.Width - 10) / 2 + _target.X, _target.Y + _target.Height - 10, 10, 10));
+                using (SolidBrush turnBrush = new SolidBrush(Statics.CurrentTurnColor))
+                    graphics.FillRectangle(turnBrush, new Rectangle((_target.Width - 10) / 2 + _target.X, _target.Y + _target.Height - 10, 10, 10));
             }
         }
 

@@ -38,6 +38,7 @@ namespace Cupcake.Tests
             UiDriver again = new UiDriver().When<Login>(login =>
             {
                 Assert.Equal("ann@example.org", UiDriver.Field<TextBox>(login, "emailAddress").Text);
+                Assert.Equal('*', UiDriver.Field<TextBox>(login, "password").PasswordChar);
                 UiDriver.Press(login, Keys.F1);
             });
             Start(again, false);
@@ -72,6 +73,7 @@ namespace Cupcake.Tests
                 .When<CreateAccount>(form =>
                 {
                     Assert.Equal("new@example.org secret9", form.Email + " " + form.Password);
+                    Assert.Equal('*', UiDriver.Field<TextBox>(form, "password").PasswordChar);
                     Nickname(form, "Newbie", Keys.F2);
                 })
                 .WhenMessage(Statics.ApplicationTitle, message => text = message)

@@ -51,6 +51,7 @@ namespace Cupcake.Tests
         {
             DebugLog log = new DebugLog();
             Confirm timedOut = null;
+            DateTime later = DateTime.MaxValue;
             using (WesServerProcess server = new WesServerProcess(Account))
             using (UiDriver.UseServer(server.Url))
             {
@@ -125,6 +126,12 @@ namespace Cupcake.Tests
                         {
                             Assert.Equal(DialogResult.Abort, timedOut.DialogResult);
                             Assert.Equal(5, log.Sent().Length);
+                            Table(table).IsPlayerRoundInProgress = true;
+                            later = DateTime.UtcNow.AddSeconds(1.5);
+                        })
+                        .When(f => f is TableForm && DateTime.UtcNow > later, table =>
+                        {
+                            Assert.True(Table(table).IsPlayerRoundInProgress);
                             Key(table, Keys.F1);
                         })
                         .When<Main>(main => main.Close())
@@ -179,7 +186,7 @@ namespace Cupcake.Tests
                     { 100, Color.Green, full }, { 90, Color.Green, full * 90 / 100 }, { 89, Color.GreenYellow, full * 89 / 100 },
                     { 75, Color.GreenYellow, full * 75 / 100 }, { 74, Color.Yellow, full * 74 / 100 }, { 50, Color.Yellow, full / 2 },
                     { 30, Color.Yellow, full * 30 / 100 }, { 29, Color.OrangeRed, full * 29 / 100 }, { 10, Color.OrangeRed, full / 10 },
-                    { 9, Color.Red, full * 9 / 100 }, { 2, Color.Red, full * 2 / 100 }, { 1, Color.Green, full / 100 }, { 0, Color.Green, 0 },
+                    { 9, Color.Red, full * 9 / 100 }, { 2, Color.Red, full * 2 / 100 }, { 1, Color.Red, full / 100 }, { 0, Color.Green, 0 },
                 };
                 for (int i = 0; i < steps.GetLength(0); i++)
                 {

@@ -14,12 +14,17 @@ namespace ObviRex.Cupcake.Views.TopDown
 			{
 				components.Dispose();
 			}
+			if (disposing && (m_BackBuffer != null))
+			{
+				m_BackBuffer.Dispose();
+			}
 			base.Dispose(disposing);
 		}
 
 		private void InitializeComponent()
 		{
-			this.animationTimer = new System.Windows.Forms.Timer();
+			this.components = new System.ComponentModel.Container();
+			this.animationTimer = new System.Windows.Forms.Timer(this.components);
 			this.SuspendLayout();
 
 			// animationTimer
