@@ -28,9 +28,9 @@ namespace ObviRex.Cupcake
         private void InitializeComponent()
         {
             this.messageLabel = new System.Windows.Forms.Label();
-            this.confirmBuyIn = new System.Windows.Forms.Timer();
+            this.timer = new System.Windows.Forms.Timer();
             this.labelProgressBar = new System.Windows.Forms.Label();
-            this.label1 = new System.Windows.Forms.Label();
+            this.timeLeftLabel = new System.Windows.Forms.Label();
             this.SuspendLayout();
             // 
             // messageLabel
@@ -46,11 +46,11 @@ namespace ObviRex.Cupcake
             this.messageLabel.Text = "Confirm Question Goes Here";
             this.messageLabel.Visible = false;
             // 
-            // confirmBuyIn
+            // timer
             // 
-            this.confirmBuyIn.Enabled = true;
-            this.confirmBuyIn.Interval = 1000;
-            this.confirmBuyIn.Tick += new System.EventHandler(this.timer_Tick);
+            this.timer.Enabled = true;
+            this.timer.Interval = 1000;
+            this.timer.Tick += new System.EventHandler(this.timer_Tick);
             // 
             // labelProgressBar
             // 
@@ -63,24 +63,24 @@ namespace ObviRex.Cupcake
             this.labelProgressBar.Name = "labelProgressBar";
             this.labelProgressBar.Size = new System.Drawing.Size(170, 10);
             // 
-            // label1
+            // timeLeftLabel
             // 
-            this.label1.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            this.timeLeftLabel.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
-            this.label1.BackColor = System.Drawing.Color.FromArgb(132, 121, 90);
-            this.label1.Font = new System.Drawing.Font("Segoe Condensed", 9F, System.Drawing.FontStyle.Bold);
-            this.label1.ForeColor = System.Drawing.Color.FromArgb(214, 174, 57);
-            this.label1.Location = new System.Drawing.Point(3, 70);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(170, 18);
-            this.label1.Text = "Time Left to Act";
-            this.label1.Visible = false;
+            this.timeLeftLabel.BackColor = System.Drawing.Color.FromArgb(132, 121, 90);
+            this.timeLeftLabel.Font = new System.Drawing.Font("Segoe Condensed", 9F, System.Drawing.FontStyle.Bold);
+            this.timeLeftLabel.ForeColor = System.Drawing.Color.FromArgb(214, 174, 57);
+            this.timeLeftLabel.Location = new System.Drawing.Point(3, 70);
+            this.timeLeftLabel.Name = "timeLeftLabel";
+            this.timeLeftLabel.Size = new System.Drawing.Size(170, 18);
+            this.timeLeftLabel.Text = "Time Left to Act";
+            this.timeLeftLabel.Visible = false;
             // 
             // Confirm
             // 
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.ClientSize = new System.Drawing.Size(176, 220);
-            this.Controls.Add(this.label1);
+            this.Controls.Add(this.timeLeftLabel);
             this.Controls.Add(this.labelProgressBar);
             this.Controls.Add(this.messageLabel);
             this.KeyPreview = true;
@@ -93,9 +93,9 @@ namespace ObviRex.Cupcake
         #endregion
 
         private System.Windows.Forms.Label messageLabel;
-        private System.Windows.Forms.Timer confirmBuyIn;
+        private System.Windows.Forms.Timer timer;
         private System.Windows.Forms.Label labelProgressBar;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label timeLeftLabel;
 
         public TableControl tableControl { get { return table; } set { table = value; } }
     }

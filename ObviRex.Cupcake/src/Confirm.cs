@@ -36,7 +36,7 @@ namespace ObviRex.Cupcake
             // dialog closes with Abort, which callers can tell apart from OK and Cancel.
             if (table.TimerPercentage <= 0)
             {
-                confirmBuyIn.Enabled = false;
+                timer.Enabled = false;
                 table.TimerOn = false;
                 table.IsPlayerRoundInProgress = false;
                 this.DialogResult = DialogResult.Abort;
@@ -80,7 +80,7 @@ namespace ObviRex.Cupcake
         {
             base.OnLeftButtonClick();
             // The timer is stopped first so no later tick can close the dialog again with Abort.
-            confirmBuyIn.Enabled = false;
+            timer.Enabled = false;
             this.DialogResult = DialogResult.Cancel;
             this.Close();
         }
@@ -88,7 +88,7 @@ namespace ObviRex.Cupcake
         protected override void OnRightButtonClick()
         {
             base.OnRightButtonClick();
-            confirmBuyIn.Enabled = false;
+            timer.Enabled = false;
             this.DialogResult = DialogResult.OK;
             this.Close();
         }

@@ -28,12 +28,12 @@ namespace ObviRex.Cupcake
         private void InitializeComponent()
         {
             this.linkLabel2 = new System.Windows.Forms.LinkLabel();
-            this.label1 = new System.Windows.Forms.Label();
-            this.label2 = new System.Windows.Forms.Label();
+            this.turnIndicatorLabel = new System.Windows.Forms.Label();
+            this.hidePlayersLabel = new System.Windows.Forms.Label();
             this.autoPost = new System.Windows.Forms.CheckBox();
             this.hiddenLinkLabel = new System.Windows.Forms.LinkLabel();
             this.checkBoxFourColorDeck = new System.Windows.Forms.CheckBox();
-            this.comboBox1 = new System.Windows.Forms.ComboBox();
+            this.turnIndicator = new System.Windows.Forms.ComboBox();
             this.hidePlayers = new System.Windows.Forms.ComboBox();
             this.SuspendLayout();
             // 
@@ -49,29 +49,29 @@ namespace ObviRex.Cupcake
             this.linkLabel2.TabStop = false;
             this.linkLabel2.TextAlign = System.Drawing.ContentAlignment.TopCenter;
             // 
-            // label1
+            // turnIndicatorLabel
             // 
-            this.label1.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            this.turnIndicatorLabel.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
-            this.label1.BackColor = System.Drawing.Color.FromArgb(115, 113, 82);
-            this.label1.ForeColor = System.Drawing.Color.FromArgb(214, 174, 57);
-            this.label1.Location = new System.Drawing.Point(2, 4);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(170, 30);
-            this.label1.Text = "When it\'s your turn:";
-            this.label1.Visible = false;
+            this.turnIndicatorLabel.BackColor = System.Drawing.Color.FromArgb(115, 113, 82);
+            this.turnIndicatorLabel.ForeColor = System.Drawing.Color.FromArgb(214, 174, 57);
+            this.turnIndicatorLabel.Location = new System.Drawing.Point(2, 4);
+            this.turnIndicatorLabel.Name = "turnIndicatorLabel";
+            this.turnIndicatorLabel.Size = new System.Drawing.Size(170, 30);
+            this.turnIndicatorLabel.Text = "When it\'s your turn:";
+            this.turnIndicatorLabel.Visible = false;
             // 
-            // label2
+            // hidePlayersLabel
             // 
-            this.label2.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            this.hidePlayersLabel.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
-            this.label2.BackColor = System.Drawing.Color.FromArgb(115, 113, 82);
-            this.label2.ForeColor = System.Drawing.Color.FromArgb(214, 174, 57);
-            this.label2.Location = new System.Drawing.Point(2, 56);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(170, 30);
-            this.label2.Text = "Hide players:";
-            this.label2.Visible = false;
+            this.hidePlayersLabel.BackColor = System.Drawing.Color.FromArgb(115, 113, 82);
+            this.hidePlayersLabel.ForeColor = System.Drawing.Color.FromArgb(214, 174, 57);
+            this.hidePlayersLabel.Location = new System.Drawing.Point(2, 56);
+            this.hidePlayersLabel.Name = "hidePlayersLabel";
+            this.hidePlayersLabel.Size = new System.Drawing.Size(170, 30);
+            this.hidePlayersLabel.Text = "Hide players:";
+            this.hidePlayersLabel.Visible = false;
             // 
             // autoPost
             // 
@@ -111,15 +111,15 @@ namespace ObviRex.Cupcake
             this.checkBoxFourColorDeck.TabIndex = 3;
             this.checkBoxFourColorDeck.Text = "Four Color Deck";
             // 
-            // comboBox1
+            // turnIndicator
             // 
-            this.comboBox1.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            this.turnIndicator.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
-            this.comboBox1.Font = new System.Drawing.Font("Segoe Condensed", 9F, System.Drawing.FontStyle.Regular);
-            this.comboBox1.Location = new System.Drawing.Point(2, 34);
-            this.comboBox1.Name = "comboBox1";
-            this.comboBox1.Size = new System.Drawing.Size(170, 21);
-            this.comboBox1.TabIndex = 0;
+            this.turnIndicator.Font = new System.Drawing.Font("Segoe Condensed", 9F, System.Drawing.FontStyle.Regular);
+            this.turnIndicator.Location = new System.Drawing.Point(2, 34);
+            this.turnIndicator.Name = "turnIndicator";
+            this.turnIndicator.Size = new System.Drawing.Size(170, 21);
+            this.turnIndicator.TabIndex = 0;
             // 
             // hidePlayers
             // 
@@ -137,12 +137,12 @@ namespace ObviRex.Cupcake
             this.BackColor = System.Drawing.Color.Black;
             this.ClientSize = new System.Drawing.Size(176, 220);
             this.Controls.Add(this.hidePlayers);
-            this.Controls.Add(this.comboBox1);
+            this.Controls.Add(this.turnIndicator);
             this.Controls.Add(this.checkBoxFourColorDeck);
             this.Controls.Add(this.hiddenLinkLabel);
             this.Controls.Add(this.autoPost);
-            this.Controls.Add(this.label2);
-            this.Controls.Add(this.label1);
+            this.Controls.Add(this.hidePlayersLabel);
+            this.Controls.Add(this.turnIndicatorLabel);
             this.Controls.Add(this.linkLabel2);
             this.KeyPreview = true;
             this.Name = "Options";
@@ -153,12 +153,12 @@ namespace ObviRex.Cupcake
         #endregion
 
         private System.Windows.Forms.LinkLabel linkLabel2;
-        private System.Windows.Forms.Label label1;
-        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label turnIndicatorLabel;
+        private System.Windows.Forms.Label hidePlayersLabel;
         private System.Windows.Forms.CheckBox autoPost;
         private System.Windows.Forms.LinkLabel hiddenLinkLabel;
         private System.Windows.Forms.CheckBox checkBoxFourColorDeck;
-        private System.Windows.Forms.ComboBox comboBox1;
+        private System.Windows.Forms.ComboBox turnIndicator;
         private System.Windows.Forms.ComboBox hidePlayers;
     }
 }

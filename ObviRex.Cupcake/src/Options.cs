@@ -18,11 +18,11 @@ namespace ObviRex.Cupcake
             //
             // Turn indicator.
             //
-            comboBox1.SelectedIndex = (int)GetPlayerTurnIndicator();
+            turnIndicator.SelectedIndex = (int)GetPlayerTurnIndicator();
             // Handlers are attached only after the stored values are loaded, so opening the screen
             // neither writes the registry back nor plays a sound or vibrates. The same order holds
             // for the three settings below.
-            comboBox1.SelectedIndexChanged += new EventHandler(comboBox1_SelectedIndexChanged);
+            turnIndicator.SelectedIndexChanged += new EventHandler(turnIndicator_SelectedIndexChanged);
 
             //
             // Hide Players 
@@ -60,33 +60,33 @@ namespace ObviRex.Cupcake
             // 
             // Labels and controls.
             // 
-            label1.Location = new System.Drawing.Point(3, Metrics.LabelHeight * 3);
+            turnIndicatorLabel.Location = new System.Drawing.Point(3, Metrics.LabelHeight * 3);
             // Each control is stacked below the one before it, with a 3-pixel gap after each combo
             // box.
-            comboBox1.Top = label1.Top + Metrics.LabelHeight;
-            label2.Top = comboBox1.Top + comboBox1.Height + 3;
-            hidePlayers.Top = label2.Top + Metrics.LabelHeight;
+            turnIndicator.Top = turnIndicatorLabel.Top + Metrics.LabelHeight;
+            hidePlayersLabel.Top = turnIndicator.Top + turnIndicator.Height + 3;
+            hidePlayers.Top = hidePlayersLabel.Top + Metrics.LabelHeight;
             autoPost.Top = hidePlayers.Top + hidePlayers.Height + 3;
             checkBoxFourColorDeck.Top = autoPost.Top + autoPost.Height;
 
             // 
             // Text to display.
             // 
-            label1.Text = Statics.TextWhenItsYourTurnLabel;
-            label2.Text = Statics.TextHidePlayers;
+            turnIndicatorLabel.Text = Statics.TextWhenItsYourTurnLabel;
+            hidePlayersLabel.Text = Statics.TextHidePlayers;
             autoPost.Text = Statics.TextAutoPost;
 
             // 
             // "Turn Indicator" combo box items.
             // 
-            comboBox1.Items.Clear();
+            turnIndicator.Items.Clear();
             // The item order is the stored value: 0 silent, 1 sound, 2 vibrate, 3 sound and
             // vibrate. The change handler branches on these same indexes, so reordering changes
             // what saved settings mean.
-            comboBox1.Items.Add(Statics.TextBeSlient);
-            comboBox1.Items.Add(Statics.TextPlaysound);
-            comboBox1.Items.Add(Statics.TextVibrate);
-            comboBox1.Items.Add(Statics.TextSoundVibrate);
+            turnIndicator.Items.Add(Statics.TextBeSlient);
+            turnIndicator.Items.Add(Statics.TextPlaysound);
+            turnIndicator.Items.Add(Statics.TextVibrate);
+            turnIndicator.Items.Add(Statics.TextSoundVibrate);
 
             //
             // "Hide Players" combo box items.
@@ -194,19 +194,19 @@ namespace ObviRex.Cupcake
         /// <summary>
         /// Turn indicator has been changed.
         /// </summary>
-        void comboBox1_SelectedIndexChanged(object sender, EventArgs e)
+        void turnIndicator_SelectedIndexChanged(object sender, EventArgs e)
         {
-            SetPlayerTurnIndicator(comboBox1.SelectedIndex);
+            SetPlayerTurnIndicator(turnIndicator.SelectedIndex);
             // Plays a sample of the chosen alert at once; index 0 stays silent.
-            if (comboBox1.SelectedIndex == 1)
+            if (turnIndicator.SelectedIndex == 1)
             {
                 Statics.PlaySound("Player_Turn");
             }
-            else if (comboBox1.SelectedIndex == 2)
+            else if (turnIndicator.SelectedIndex == 2)
             {
                 Statics.VibratePhone();
             }
-            else if (comboBox1.SelectedIndex == 3)
+            else if (turnIndicator.SelectedIndex == 3)
             {
                 Statics.PlaySound("Player_Turn");
                 Statics.VibratePhone();

@@ -281,10 +281,10 @@ namespace ObviRex.Cupcake
         {
             _cards = cards;
 
-            doesHaveHoleHards();
+            doesHaveHoleCards();
         }
 
-        private void doesHaveHoleHards()
+        private void doesHaveHoleCards()
         {
             // Cleared first so that replacing cards with an empty set resets the flag.
             _hasHoleCard = false;

@@ -20,7 +20,7 @@ namespace Cupcake.Tests
 
         private static string Shown(Options options)
         {
-            return Box<ComboBox>(options, "comboBox1").SelectedIndex + " " + Box<ComboBox>(options, "hidePlayers").SelectedIndex + " " +
+            return Box<ComboBox>(options, "turnIndicator").SelectedIndex + " " + Box<ComboBox>(options, "hidePlayers").SelectedIndex + " " +
                 Box<CheckBox>(options, "autoPost").Checked + " " + Box<CheckBox>(options, "checkBoxFourColorDeck").Checked;
         }
 
@@ -39,7 +39,7 @@ namespace Cupcake.Tests
                 .When<Main>(main => UiDriver.Click(main, "changeOptionsMenuItem"))
                 .When<Options>(options =>
                 {
-                    Box<ComboBox>(options, "comboBox1").SelectedIndex = 3;
+                    Box<ComboBox>(options, "turnIndicator").SelectedIndex = 3;
                     Box<ComboBox>(options, "hidePlayers").SelectedIndex = 2;
                     Tap(options, "autoPost");
                     Tap(options, "checkBoxFourColorDeck");
@@ -74,7 +74,7 @@ namespace Cupcake.Tests
                 Assert.Equal("0 0 True False", Shown(options));
                 Assert.Null(Stored(Statics.TurnIndicator) ?? Stored(Statics.HidePlayers) ?? Stored(Statics.AutoPostValueName) ?? Stored(Statics.FourColorDeckValueName));
 
-                ComboBox alert = Box<ComboBox>(options, "comboBox1");
+                ComboBox alert = Box<ComboBox>(options, "turnIndicator");
                 string phone = CaptureStandardError(delegate
                 {
                     alert.SelectedIndex = 2;
