@@ -193,7 +193,7 @@ namespace ObviRex.Cupcake {
 		}
 
 		internal static string GetUsername() {
-			return Registry.GetValue(Statics.RegistryKey, Statics.UserNameValueName, m_UserName) as string; ;
+			return Registry.GetValue(Statics.RegistryKey, Statics.UserNameValueName, m_UserName) as string;
 		}
 
 		internal static string GetPassword() {

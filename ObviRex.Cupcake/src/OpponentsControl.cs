@@ -255,7 +255,6 @@ namespace ObviRex.Cupcake
 				{
 					if (IsSeatVisible(i))
 					{
-						Player p = _players[i];
 						total += _players[i].Bet;
 					}
 
@@ -912,7 +911,7 @@ namespace ObviRex.Cupcake
 								// Example: 80 steps left gives 20 * (200 / 80) = 50 pixels per
 								// tick, 8 steps left gives 5; the floor of 1 keeps the loop from
 								// stalling.
-								_accel = (int)(_initialAccel * ((double)(_stepsLeft * 2.5) / _totalMove));
+								_accel = (int)(_initialAccel * (_stepsLeft * 2.5 / _totalMove));
 								if (_accel == 0) _accel = 1;
 							}
 

@@ -340,7 +340,7 @@ namespace ObviRex.Cupcake
 				{
 					// A zero duration never reaches this line, because it takes the expired branch
 					// first.
-					double percentage = 1.0 - ((double)total) / (_timerDuration * 1000.0);
+					double percentage = 1.0 - total / (_timerDuration * 1000.0);
 					tmp = (int)(percentage * 100.0);
 				}
 				if (tmp != _TimerPercentage)
@@ -608,7 +608,7 @@ namespace ObviRex.Cupcake
             _menu = new PopupMenu(items);
             if (Screen.PrimaryScreen.Bounds.Width > 240 && Screen.PrimaryScreen.Bounds.Height > 240) //VGA has done by default.
             {
-                _menu.MinLineHeight = Math.Min((int)((float)Screen.PrimaryScreen.Bounds.Height * 0.4/4), 36);
+                _menu.MinLineHeight = Math.Min((int)(Screen.PrimaryScreen.Bounds.Height * 0.4/4), 36);
                 _menu.MaxWidth = Math.Min(this.Width - _userHand.ChipStackX2 - 5, 240);
             }
 			for (int i = 0; i < items.Length; i++)
@@ -705,7 +705,7 @@ namespace ObviRex.Cupcake
                     curveLeft.StretchDraw(g2, 0, this.Height - cury, x1, cury);
                     curveRight.StretchDraw(g2, this.Width-x1, this.Height - cury, x1, cury);
                     AlphaBitmap logo = new AlphaBitmap("ObviRex.Cupcake.Resources.logo_new.png");
-                    float scl = ((float)(logo.Width))/ ((float)logo.Height);
+                    float scl = ((float)(logo.Width))/ logo.Height;
                     int logoX = this.Width/2;
                     // The logo is 80% of the width on tall or near-square screens and half the
                     // width otherwise. Its height keeps the image aspect ratio.

@@ -406,8 +406,7 @@ namespace ObviRex.Cupcake
             get
             {
                 int totalWidth = (bitmap.Width + 2) * _count - 2;
-                int x = (_target.Width - totalWidth) / 2 + totalWidth + (Screen.PrimaryScreen.Bounds.Width < 320 ? 30 : 43);
-                return x;
+                return (_target.Width - totalWidth) / 2 + totalWidth + (Screen.PrimaryScreen.Bounds.Width < 320 ? 30 : 43);
             }
         }
 

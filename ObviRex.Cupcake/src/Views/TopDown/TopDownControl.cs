@@ -103,7 +103,7 @@ namespace ObviRex.Cupcake.Views.TopDown
 				finally
 				{
 					if (fillColor != null)
-						((IDisposable)fillColor).Dispose();
+						fillColor.Dispose();
 				}
 			}
 			// Only a 240-wide portrait or 320-wide landscape control takes the stretch path. Every
@@ -126,7 +126,7 @@ namespace ObviRex.Cupcake.Views.TopDown
 				finally
 				{
 					if (fillColor != null)
-						((IDisposable)fillColor).Dispose();
+						fillColor.Dispose();
 				}
 				graphics.DrawImage(m_BackBuffer,
 							new Rectangle((Width - m_BackBuffer.Width) / 2, (Height - m_BackBuffer.Height) / 2, m_BackBuffer.Width, m_BackBuffer.Height), // destiny, the center of the screen
