@@ -19,7 +19,7 @@ namespace ObviRex.Cupcake
             : base(Statics.CancelButtonText, Statics.OKButtonText)
         {
             InitializeComponent();
-            messageLabel.Text = "Are you sure you want to go all in?";
+            messageLabel.Text = Statics.ConfirmAllInMsg;
             // The full width is captured before any resize, and every later width is a fraction of
             // it.
             totalWidth = labelProgressBar.Width;

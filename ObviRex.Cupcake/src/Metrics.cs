@@ -183,7 +183,7 @@ namespace ObviRex.Cupcake
                                 {
                                         // The font is created once and shared by every caller. It
                                         // never changes with rotation.
-                                        m_LabelFont = new Font("Tahoma", 8f, FontStyle.Regular);
+                                        m_LabelFont = new Font(Statics.DefaultFont, 8f, FontStyle.Regular);
                                 }
                                 return m_LabelFont;
                         }

@@ -284,10 +284,10 @@ namespace ObviRex.Cupcake
 			get
 			{
 				// .5 * control width - .5 * gettilesize(0) = width of free space on one side
-				int widthSpace = Width / 2 - (80 / 2);
+				int widthSpace = Width / 2 - (TOTAL_MOVE / 2);
 				// Counts whole 80-pixel tiles that fit beside a centred tile, on both sides, plus
 				// the centred one. Example: Width 240 gives widthSpace 80 and 1 * 2 + 1 = 3 seats.
-				return widthSpace / 80 * 2 + 1;
+				return widthSpace / TOTAL_MOVE * 2 + 1;
 			}
 		}
 
@@ -704,7 +704,7 @@ namespace ObviRex.Cupcake
 			{
 				// Every seat starts fully hidden; ExpandSeat must be called before a seat takes up
 				// width or counts as visible.
-				_shrinkExpand[i] = -80;
+				_shrinkExpand[i] = -TOTAL_MOVE;
 				_players[i] = new Player();
 			}
 		}
@@ -713,7 +713,7 @@ namespace ObviRex.Cupcake
 		{
 			for (int i = 0; i < _shrinkExpand.Length; i++)
 			{
-				if (_shrinkExpand[i] != TOTAL_MOVE && _shrinkExpand[i] != -80)
+				if (_shrinkExpand[i] != TOTAL_MOVE && _shrinkExpand[i] != -TOTAL_MOVE)
 				{
 					return true;
 				}
@@ -728,7 +728,7 @@ namespace ObviRex.Cupcake
 			{
 				// Only the end states 80 (shown) and -80 (hidden) are at rest; everything between
 				// advances 20 per tick, so a full slide takes four ticks.
-				if (_shrinkExpand[i] != TOTAL_MOVE && _shrinkExpand[i] != -80)
+				if (_shrinkExpand[i] != TOTAL_MOVE && _shrinkExpand[i] != -TOTAL_MOVE)
 				{
 					//  positive -> expand
 					if (_shrinkExpand[i] >= 0)

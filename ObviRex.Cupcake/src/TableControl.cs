@@ -94,7 +94,7 @@ namespace ObviRex.Cupcake
 		/// </summary>
 		internal void Setup(int height, int w)
 		{
-			Image img = Bitmaps.Get("C_2.png");
+			Image img = Bitmaps.Get(Statics.DefaultCardFileName);
 			_userHand.Initialize(new Rectangle(0, height - img.Height - _PlayerHandsHeight, w, img.Height));
 			int xoffset = 0;
 			int yoffset = (height - img.Height) / 3;

@@ -30,7 +30,7 @@ namespace ObviRex.Cupcake
         private ChipStack _chipStack = new ChipStack();
         private int[] _cards;
         private string _currencySymbol;
-        private System.Drawing.Bitmap bitmap = Bitmaps.Get("C_2.png");
+        private System.Drawing.Bitmap bitmap = Bitmaps.Get(Statics.DefaultCardFileName);
         private AlphaBitmap dealer = Bitmaps.GetAlpha("DealerButton.png");
 
         private bool _isDealer = false;
